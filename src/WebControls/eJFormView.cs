@@ -1,0 +1,12 @@
+namespace eMIS.Web
+{
+    /// <summary>
+    /// javascript data modle
+    /// </summary>
+    class eJFormView
+    {
+        public eJFormView()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace eMIS.Web
+{
+    class eJGridView
+    {
+        public eJGridView()
+        {
+        }
+    }
+}
