@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using eMIS.Web2;
+using Xunit;
+
+namespace eMIS.Tests
+{
+    public class TreeViewTests
+    {
+        [Fact]
+        public void TreeFromSqlListsTheRowsUnderANode()
+        {
+            ConfiguredDomain.Run(TreeFromSql);
+        }
+
+        private static void TreeFromSql()
+        {
+            eMIS.Data.eDbOperator op = new eMIS.Data.eDbManager("emis").CreateDbOperator();
+            op.ExecuteNonQuery("create or replace table t_tree (nodeid varchar(10), parid varchar(10), text varchar(20), cx int, evt varchar(50))");
+            op.ExecuteNonQuery("insert into t_tree values ('b','root','B',2,'go(2)'),('a','root','A',1,'go(1)'),('a1','a','A one',1,'')");
+
+            
+            eTreeView tree = new eTreeView("tree1");
+            
+            tree.DbConfigString = "emis";
+            tree.SetDataSource("select * from t_tree", "parid", "nodeid", "text", "", "cx", "evt");
+
+            IList<eTreeNode> roots = tree.GetChildren();
+            Assert.Equal(new[] { "a", "b" }, roots.Select(n => n.ID).ToArray());
+            Assert.Equal("go(1)", roots[0].ClientEventHandler);
+
+            string html = tree.GetChildrenHTML("a");
+            Assert.Contains("nodekey='a1'", html);
+            Assert.Contains("A one", html);
+            Assert.DoesNotContain("nodekey='b'", html);
+            Assert.Equal(string.Empty, tree.GetChildrenHTML("a1"));
+        }
+    }
+}
