@@ -147,8 +147,8 @@ namespace eMIS.Web2
             string key = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile( page.Request.Url.ToString() + this.ID, "md5");
             _uniqueId = key;
             script.AppendFormat("document.getElementById('{0}').innerHTML ="+
-                "\"<span id='{1}' cid='{2}' nodekey='{3}'></span>"+
-                "<div id='{1}_subdiv' style='text-align:left;vertical-align:top;font-size:{4}'></div>\";",
+                "\"<span id='{1}_{3}' cid='{2}' nodekey='{3}'></span>"+
+                "<div id='{1}_{3}_subdiv' style='text-align:left;vertical-align:top;font-size:{4}'></div>\";",
                  div1, this._id, key, this.RootNodeKey, FontSize); 
             script.AppendLine("");
             
@@ -297,7 +297,9 @@ namespace eMIS.Web2
         /// </summary>
         /// <param name="row"></param>
         public void ImportRow(DataRow row)
-        { }
+        {
+            this._treeDataTable.ImportRow(row);
+        }
         /// <summary>
         /// 添加节点
         /// </summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using eMIS.Web2;
 using Xunit;
@@ -34,6 +35,26 @@ namespace eMIS.Tests
             Assert.Contains("A one", html);
             Assert.DoesNotContain("nodekey='b'", html);
             Assert.Equal(string.Empty, tree.GetChildrenHTML("a1"));
+        }
+
+        [Fact]
+        public void ImportedRowsBecomeNodesUnderTheirParent()
+        {
+            DataTable rows = new DataTable();
+            rows.Columns.Add("parid");
+            rows.Columns.Add("nodeid");
+            rows.Columns.Add("text");
+            rows.Columns.Add("cx");
+            rows.Rows.Add("root", "b", "B", "2");
+            rows.Rows.Add("b", "b1", "B one", "1");
+
+            eTreeView tree = new eTreeView("tree1");
+            tree.AddNode("root", "a", "A", 1);
+            tree.ImportRow(rows.Rows[0]);
+            tree.ImportRow(rows.Rows[1]);
+
+            Assert.Equal(new[] { "a", "b" }, tree.GetChildren().Select(n => n.ID).ToArray());
+            Assert.Equal("B one", tree.GetChildren("b").Single().Text);
         }
     }
 }

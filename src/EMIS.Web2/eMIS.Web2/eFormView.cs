@@ -209,6 +209,13 @@ namespace eMIS.Web2
 
                 if (ctl.GetType() == typeof(HtmlGenericControl))
                 {
+                    if (ff is eFormComboxField && ((eFormComboxField)ff).Binding.StartsWith("select ", StringComparison.OrdinalIgnoreCase))
+                    {
+                        eDataAdapter adapter = manager.CreateDataAdapter();
+                        adapter.SelectCommandText = ((eFormComboxField)ff).Binding;
+                        ((eFormComboxField)ff).DataSource = new DataTable("table1");
+                        adapter.Fill(((eFormComboxField)ff).DataSource);
+                    }
                     ctl.ID = ctl.ID + "_span";
                     ((HtmlGenericControl)ctl).InnerHtml = ff.GetHTML();
                 }
@@ -508,6 +515,10 @@ namespace eMIS.Web2
                     if (ff.Editable)
                     {
                         sb.Append(ff.DataField).Append(",");
+                    }
+                    if (ff.ControlType == eControlTypes.FileUploadToDb)
+                    {
+                        sb.Append(ff.DataField).Append("_file,");
                     }
                 }
                 sb.Append(PrimaryKey);

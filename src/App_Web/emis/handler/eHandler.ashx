@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="eMIS.Web3.eHandler" %>
