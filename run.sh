@@ -68,7 +68,7 @@ case "$1" in
         dotnet test "$ROOT/tests/eMIS.Tests" -nologo
         cd "$ROOT/tests/browser"
         npm ci --no-audit --no-fund --silent
-        EMIS_SITE=http://127.0.0.1:$PORT node --test
+        EMIS_SITE=http://127.0.0.1:$PORT node --test --test-concurrency=1
         ;;
     site) deps; db; build; site ;;
     stop) stop ;;

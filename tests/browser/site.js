@@ -1,6 +1,8 @@
 // Helpers for the browser tests: the running example site (./run.sh test starts it), headless chromium, MariaDB.
 const { chromium } = require('playwright-core');
 const { execFileSync } = require('node:child_process');
+const fs = require('node:fs');
+const path = require('node:path');
 
 const SITE = process.env.EMIS_SITE || 'http://127.0.0.1:8080';
 
@@ -28,4 +30,10 @@ function sql(query) {
     return execFileSync('mysql', ['-N', '--default-character-set=utf8mb4', 'emis', '-e', query]).toString().trim();
 }
 
-module.exports = { SITE, browser, signedIn, sql };
+// the example site's demo data as example/App_Data/emis.sql creates it
+function resetData() {
+    execFileSync('mysql', ['--default-character-set=utf8mb4', 'emis'],
+        { input: fs.readFileSync(path.join(__dirname, '../../example/App_Data/emis.sql')) });
+}
+
+module.exports = { SITE, browser, signedIn, sql, resetData };

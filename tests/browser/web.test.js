@@ -3,10 +3,10 @@ const { test, before, after } = require('node:test');
 const assert = require('node:assert');
 const fs = require('node:fs');
 const path = require('node:path');
-const { SITE, browser, signedIn, sql } = require('./site');
+const { SITE, browser, signedIn, sql, resetData } = require('./site');
 
 let b;
-before(async () => { b = await browser(); });
+before(async () => { resetData(); b = await browser(); });
 after(async () => { await b.close(); });
 
 async function post(page, action) {

@@ -4,10 +4,10 @@ const assert = require('node:assert');
 const fs = require('node:fs');
 const os = require('node:os');
 const path = require('node:path');
-const { browser, signedIn, sql } = require('./site');
+const { browser, signedIn, sql, resetData } = require('./site');
 
 let b;
-before(async () => { b = await browser(); });
+before(async () => { resetData(); b = await browser(); });
 after(async () => { await b.close(); });
 
 function file(name, text) {

@@ -1,10 +1,10 @@
 // eMIS.Web3 in the browser (example/Web3.aspx): toolbar, tabs, grid, trees and selects, with eHandler behind them.
 const { test, before, after } = require('node:test');
 const assert = require('node:assert');
-const { browser, signedIn } = require('./site');
+const { browser, signedIn, resetData } = require('./site');
 
 let b, page;
-before(async () => { b = await browser(); page = await signedIn(b, '/Web3.aspx'); });
+before(async () => { resetData(); b = await browser(); page = await signedIn(b, '/Web3.aspx'); });
 after(async () => { await b.close(); });
 
 const shown = id => page.$eval('#' + id, e => e.style.display != 'none');
