@@ -70,5 +70,38 @@ namespace eMIS.Tests
             Assert.Equal("second", saved.Rows[0]["name"]);
             Assert.Equal(new System.DateTime(2020, 5, 6), saved.Rows[0]["born"]);
         }
+    
+        [Fact]
+        public void ProviderNamePicksTheDatabaseAndAMissingNameIsAnError()
+        {
+            ConfiguredDomain.Run(DecodeConfig);
+        }
+
+        private static void DecodeConfig()
+        {
+            Assert.Equal(eDbcnProviders.eMySqlClient, WebConfigManager.Decode("emis").Provider);
+            WebConfigItem item = WebConfigManager.Decode("sqlserver");
+            Assert.Equal(eDbcnProviders.eSqlClient, item.Provider);
+            Assert.Contains("Integrated Security=true", item.ConnectionString);
+            Assert.Contains("nothere", Assert.Throws<System.Exception>(() => WebConfigManager.Decode("nothere")).Message);
+        }
+
+        [Fact]
+        public void ThePlainAdapterPagesLikeTheMySqlOne()
+        {
+            ConfiguredDomain.Run(PlainPaging);
+        }
+
+        private static void PlainPaging()
+        {
+            Operator().ExecuteNonQuery("create or replace table t_plain (id int primary key)");
+            Operator().ExecuteNonQuery("insert into t_plain values (1),(2),(3),(4),(5)");
+            eDataAdapter da = new eDataAdapter(MySqlConnector.MySqlConnectorFactory.Instance, WebConfigManager.Decode("emis").ConnectionString);
+            da.SelectCommandText = "select id from t_plain order by id";
+            DataTable dt = new DataTable();
+            da.Fill(dt, 2, 2);
+            Assert.Equal(new object[] { 3, 4 }, new object[] { dt.Rows[0][0], dt.Rows[1][0] });
+            Assert.Equal(5, da.GetRecordCount());
+        }
     }
 }
