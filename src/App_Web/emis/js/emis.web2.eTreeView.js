@@ -9,13 +9,8 @@ function _openTreeViewNode(span, toggle) {
     xhr.open('GET', _resourcesPath + '/handler/eHandler.ashx?cid=' + encodeURIComponent(span.getAttribute('cid'))
         + '&node=' + encodeURIComponent(span.getAttribute('nodekey')), true);
     xhr.onload = function () {
-        var sub = document.getElementById(span.id + '_subdiv');
-        sub.innerHTML = xhr.responseText;
-        sub.style.display = '';
-        if (toggle) {
-            toggle.setAttribute('isExpand', '1');
-            toggle.getElementsByTagName('img')[0].src = _treeViewImageList[1].src;
-        }
+        document.getElementById(span.id + '_subdiv').innerHTML = xhr.responseText;
+        _showTreeViewNode(span, toggle, true);
     };
     xhr.send();
 }
@@ -27,10 +22,16 @@ function _expandCollapseTreeViewNode(toggle) {
         _openTreeViewNode(span, toggle);
         return;
     }
-    var open = state != '1';
+    _showTreeViewNode(span, toggle, state != '1');
+}
+
+// shows or hides {nodeId}_subdiv; the toggle (absent for a root written by Render(page, divId)) follows
+function _showTreeViewNode(span, toggle, open) {
     document.getElementById(span.id + '_subdiv').style.display = open ? '' : 'none';
-    toggle.setAttribute('isExpand', open ? '1' : '0');
-    toggle.getElementsByTagName('img')[0].src = _treeViewImageList[open ? 1 : 0].src;
+    if (toggle) {
+        toggle.setAttribute('isExpand', open ? '1' : '0');
+        toggle.getElementsByTagName('img')[0].src = _treeViewImageList[open ? 1 : 0].src;
+    }
 }
 
 // runs the node's evt; a node whose children were never loaded is opened first
