@@ -17,6 +17,8 @@ test('a request without a session gets the relogin message; the login page passe
     const anonymous = await b.newPage();
     await anonymous.goto(SITE + '/Default.aspx');
     assert.match(await anonymous.textContent('body'), /SESSION 丢失/);
+    await Promise.all([anonymous.waitForNavigation(), anonymous.click('text=重新登录')]);
+    assert.strictEqual(await anonymous.locator('#userName').count(), 1);
     const page = await signedIn(b);
     assert.strictEqual(await page.textContent('#userName'), 'tester');
     await page.close();

@@ -26,11 +26,11 @@ namespace eMIS.Tests
             op.ExecuteNonQuery("insert into t_page values (1,'a'),(2,'b'),(3,'c'),(4,'d'),(5,'e'),(6,'f'),(7,'g')");
 
             eDataAdapter da = new eDbManager("emis").CreateDataAdapter();
-            da.SelectCommandText = "select * from t_page order by id";
+            da.SelectCommandText = "select * from t_page order by name desc";
             DataTable dt = new DataTable();
             da.Fill(dt, 2, 3);
 
-            Assert.Equal(new object[] { 4, 5, 6 }, new object[] { dt.Rows[0]["id"], dt.Rows[1]["id"], dt.Rows[2]["id"] });
+            Assert.Equal(new object[] { 4, 3, 2 }, new object[] { dt.Rows[0]["id"], dt.Rows[1]["id"], dt.Rows[2]["id"] });
             Assert.Equal(7, da.GetRecordCount());
 
             DataTable last = new DataTable();

@@ -16,11 +16,11 @@ namespace eMIS.Mysql.Data
         }
 
         /// <summary>
-        /// 读取一页数据，页码从1开始
+        /// 读取一页数据，页码从1开始；limit加在查询本身之后，其order by对每一页都有效
         /// </summary>
         public override int Fill(DataTable dataTable, int pageIndex, int pageSize)
         {
-            string sql = string.Format("select * from ({0}) t_page limit {1},{2}",
+            string sql = string.Format("{0} limit {1},{2}",
                 SelectCommandText, (Math.Max(pageIndex, 1) - 1) * pageSize, pageSize);
             using (DbDataAdapter da = CreateAdapter(sql))
             {

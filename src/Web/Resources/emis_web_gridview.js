@@ -16,6 +16,8 @@ function _onrowdblclick(keyValue) {
 }
 
 function _page(pageIndex) {
-    _emis_field('_emis_grid_pageindex').value = pageIndex;
+    if (pageIndex !== undefined) {
+        _emis_field('_emis_grid_pageindex').value = pageIndex;
+    }
     _emis_submit('select', null);
 }

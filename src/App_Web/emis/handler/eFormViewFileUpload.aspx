@@ -37,7 +37,7 @@
     <form id="form1" runat="server" enctype="multipart/form-data">
         <input type="file" name="file1" id="file1" />
         <input type="submit" id="upload" value="上传" />
-        <span id="message" runat="server" style="color:red;"></span>
+        <span id="message" runat="server" enableviewstate="false" style="color:red;"></span>
     </form>
 </body>
 </html>
