@@ -16,6 +16,13 @@
         grid.AppendStyle(gridStyle);
         grid.Render(gridDiv);
 
+        eGridView2 statusGrid = new eGridView2("grid4");
+        statusGrid.ResourcesPath = "App_Web/emis";
+        statusGrid.TableName = "emis_status";
+        statusGrid.PrimaryKey = "value";
+        statusGrid.AddColumn("状态", "text", 80);
+        statusGrid.Render(statusDiv);
+
         eTreeView tree = new eTreeView("tree1");
         tree.ResourcesPath = "App_Web/emis";
         tree.DbConfigString = "emis";
@@ -81,6 +88,7 @@
 <body>
     <form id="form1" runat="server" enctype="multipart/form-data">
         <div id="gridDiv" runat="server"></div>
+        <div id="statusDiv" runat="server"></div>
         <div>点击的节点：<span id="clicked"></span></div>
         <div id="treeDiv" runat="server"></div>
         <div id="treeDiv2"></div>

@@ -47,7 +47,9 @@
         tree2.ResourcesPath = "App_Web/emis";
         tree2.AddNode("root", "b", "乙", 2);
         tree2.AddNode("root", "a", "甲", 1);
-        tree2.AddNode(new eTreeNode("a", "a1", "甲一") { IsLeaf = true, ClientEventHandler = "nodeClicked('a1')" });
+        eTreeNode a1 = new eTreeNode("a", "a1", "甲一") { IsLeaf = true };
+        a1.AddEventListener("nodeClicked", "a1's");
+        tree2.AddNode(a1);
         tree2.SaveToSession(this);
         tree2.Render(treeDiv2);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 
 namespace eMIS.Data
 {
@@ -11,6 +12,7 @@ namespace eMIS.Data
     {
         protected DbProviderFactory _factory;
         protected string _connString;
+        private string[] _values = new string[0];
 
         public eDataAdapter(DbProviderFactory factory, string connString)
         {
@@ -24,6 +26,43 @@ namespace eMIS.Data
         public string SelectCommandText { get; set; }
 
         /// <summary>
+        /// 以格式语句设置查询语句：其中的'{0}'或{0}、{1}...换成参数，values依次作为参数的值传给数据库
+        /// </summary>
+        public void SetSelectCommand(string format, params string[] values)
+        {
+            _values = values;
+            SelectCommandText = ToParameterNames(format, values.Length);
+        }
+
+        /// <summary>
+        /// 把格式语句中的'{0}'或{0}、{1}...换成参数名@p0、@p1...
+        /// </summary>
+        internal static string ToParameterNames(string format, int count)
+        {
+            string[] names = new string[count];
+            for (int i = 0; i < count; i++)
+            {
+                names[i] = "@p" + i;
+                format = format.Replace("'{" + i + "}'", "{" + i + "}");
+            }
+            return string.Format(format, names);
+        }
+
+        /// <summary>
+        /// 把values依次作为参数@p0、@p1...的值加入命令
+        /// </summary>
+        internal static void AddParameters(DbCommand cmd, string[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter p = cmd.CreateParameter();
+                p.ParameterName = "@p" + i;
+                p.Value = values[i];
+                cmd.Parameters.Add(p);
+            }
+        }
+
+        /// <summary>
         /// 以查询语句创建.NET数据适配器
         /// </summary>
         protected DbDataAdapter CreateAdapter(string sql)
@@ -32,6 +71,7 @@ namespace eMIS.Data
             cn.ConnectionString = _connString;
             DbCommand cmd = cn.CreateCommand();
             cmd.CommandText = sql;
+            AddParameters(cmd, _values);
             DbDataAdapter da = _factory.CreateDataAdapter();
             da.SelectCommand = cmd;
             return da;
@@ -60,12 +100,13 @@ namespace eMIS.Data
         }
 
         /// <summary>
-        /// SelectCommandText的全部记录数
+        /// SelectCommandText的全部记录数；末尾的order by不进子查询(SQL Server不允许子查询中的order by)
         /// </summary>
         public int GetRecordCount()
         {
             DataTable dt = new DataTable();
-            using (DbDataAdapter da = CreateAdapter(string.Format("select count(*) from ({0}) t_count", SelectCommandText)))
+            string sql = Regex.Replace(SelectCommandText, @"\s+order\s+by\s+[^()']+$", "", RegexOptions.IgnoreCase);
+            using (DbDataAdapter da = CreateAdapter(string.Format("select count(*) from ({0}) t_count", sql)))
             {
                 da.Fill(dt);
             }

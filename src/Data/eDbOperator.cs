@@ -88,5 +88,19 @@ namespace eMIS.Data
                 return cmd.ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// 执行SQL语句：格式语句中的'{0}'或{0}、{1}...换成参数，values依次作为参数的值
+        /// </summary>
+        public int ExecuteNonQuery(string format, params string[] values)
+        {
+            using (DbConnection cn = Open())
+            {
+                DbCommand cmd = cn.CreateCommand();
+                cmd.CommandText = eDataAdapter.ToParameterNames(format, values.Length);
+                eDataAdapter.AddParameters(cmd, values);
+                return cmd.ExecuteNonQuery();
+            }
+        }
     }
 }

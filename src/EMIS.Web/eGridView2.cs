@@ -201,7 +201,7 @@ namespace eMIS.Web2
             sb.AppendFormat("{0}.renderTo='{1}';",this.ID,div1.ID);
             sb.AppendFormat("_resourcesPath =\"{0}\";",this._resourcesPath);
             div1.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), string.Format("_grid_{0}_config", this._id), sb.ToString(), true);
-            div1.Page.ClientScript.RegisterStartupScript(this.GetType(),"_fff",this._id+".load();",true);
+            div1.Page.ClientScript.RegisterStartupScript(this.GetType(),"_fff_" + this._id,this._id+".load();",true);
 
         }
 

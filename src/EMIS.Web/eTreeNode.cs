@@ -69,7 +69,7 @@ namespace eMIS.Web2
             {
                 if (o.GetType() == typeof(string))
                 {
-                    sb.Append("'").Append(o).Append("',");
+                    sb.Append("'").Append(System.Web.HttpUtility.JavaScriptStringEncode((string)o)).Append("',");
                 }
                 else
                     sb.Append(o).Append(",");

@@ -56,7 +56,7 @@ namespace eMIS.Web2
             this._treeDataTable.Columns.Add(c_treeTableField_ParId,typeof(string));
             this._treeDataTable.Columns.Add(c_treeTableField_NodeId, typeof(string));
             this._treeDataTable.Columns.Add(c_treeTableField_Text, typeof(string));
-            this._treeDataTable.Columns.Add(c_treeTableField_Sort, typeof(string));
+            this._treeDataTable.Columns.Add(c_treeTableField_Sort, typeof(int));
             this._treeDataTable.Columns.Add(c_treeTableField_Image, typeof(string));
             DataColumn column;
             column = this._treeDataTable.Columns.Add(c_treeTableField_Event, typeof(string)); column.DefaultValue=string.Empty;
@@ -261,7 +261,7 @@ namespace eMIS.Web2
 
                 eMIS.Data.eDbManager dbm = new eMIS.Data.eDbManager(this.DbConfigString);
                 eMIS.Data.eDataAdapter da = dbm.CreateDataAdapter();
-                da.SelectCommandText = string.Format(this._dataSource_sql, safeNodeId);
+                da.SetSelectCommand(this._dataSource_sql, nodeId ?? string.Empty);
                 da.Fill(this._treeDataTable);
                 dataRows = this._treeDataTable.Select();
             }
@@ -333,6 +333,7 @@ namespace eMIS.Web2
             row[c_treeTableField_Text] = node.Text;
             row[c_treeTableField_Image] = node.ImageKey;
             row[c_treeTableField_Event] = node.ClientEventHandler;
+            row[c_treeTableField_isLeaf] = node.IsLeaf ? 1 : 0;
             this._treeDataTable.Rows.Add(row);
         }
 

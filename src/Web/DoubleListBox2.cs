@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI;
@@ -85,7 +86,7 @@ namespace eMIS.Web
             {
                 if (obj.GetType() == typeof(string))
                 {
-                    sb.Append(@"'").Append(obj).Append(@"',");
+                    sb.Append(@"'").Append(HttpUtility.JavaScriptStringEncode((string)obj)).Append(@"',");
                 }
                 else
                 {
@@ -148,8 +149,8 @@ namespace eMIS.Web
             sb.AppendLine("<script type=\"text/javascript\">");
             sb.AppendLine("//<![CDATA[");
             sb.AppendFormat("var {0}=new eDoubleListBox2('{0}');",ID).AppendLine();
-            sb.AppendFormat("document.getElementById(\"{0}_VBox\").attachEvent(\"ondblclick\",function(){{{0}.unSelect();}});", ID);
-            sb.AppendFormat("document.getElementById(\"{0}_SBox\").attachEvent(\"ondblclick\",function(){{{0}.select();}});", ID);
+            sb.AppendFormat("document.getElementById(\"{0}_VBox\").attachEvent(\"ondblclick\",function(){{{1};}});", ID, _customValueBoxDblClickHandler.Length == 0 ? ID + ".unSelect()" : _customValueBoxDblClickHandler);
+            sb.AppendFormat("document.getElementById(\"{0}_SBox\").attachEvent(\"ondblclick\",function(){{{1};}});", ID, _customSourceBoxDblClickHandler.Length == 0 ? ID + ".select()" : _customSourceBoxDblClickHandler);
             sb.AppendFormat("document.getElementById(\"{0}_sall\").attachEvent(\"onclick\",function(){{{0}.selectAll();}});", ID);
             sb.AppendFormat("document.getElementById(\"{0}_snone\").attachEvent(\"onclick\",function(){{{0}.selectNone();}});", ID);
             sb.AppendLine("//]]>");

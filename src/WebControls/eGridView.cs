@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -519,10 +520,10 @@ namespace eMIS.Web
 
                 if (EnableRowDoubleClick)
                 {
-                    ret.Append("ondblclick=\"" + RowDoubleClickHandler + "('" + keyvalue + "')\"");
+                    ret.Append("ondblclick=\"" + RowDoubleClickHandler + "('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(keyvalue)) + "')\"");
                 }
                 ret.Append(">");
-                ret.Append(String.Format("<td><input type='checkbox' name='_ckbrow' id='_ckb{0}' value='{1}'></td>", rowid, keyvalue));
+                ret.Append(String.Format("<td><input type='checkbox' name='_ckbrow' id='_ckb{0}' value='{1}'></td>", rowid, HttpUtility.HtmlAttributeEncode(keyvalue)));
                 foreach (eGridViewField column in Columns)
                 {
                     if (column.DataFormat.Length == 0)
@@ -567,11 +568,11 @@ namespace eMIS.Web
                         }
 
                         ret.Append(String.Format("<td><span class='celllink' onclick=\"{0}('{1}')\">{2}</span></td>",
-                            column.ClickHandler, row[column.DataField], column.Text.Length > 0 ? column.Text : val));
+                            column.ClickHandler, HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Convert.ToString(row[column.DataField]))), column.Text.Length > 0 ? column.Text : HttpUtility.HtmlEncode(val)));
                     }
                     else
                     {
-                        ret.Append(String.Format("<td  onclick='_onrowclick({0})'>{1}</td>", rowid, val));
+                        ret.Append(String.Format("<td  onclick='_onrowclick({0})'>{1}</td>", rowid, HttpUtility.HtmlEncode(val)));
                     }
                 }
 
@@ -636,9 +637,15 @@ namespace eMIS.Web
             eDbManager dbmgr = new eDbManager(_connString, _provider);
             string sql = "delete from {0} where {1} in('{2}')";
             string keyvalue = _form1.Page.Request[Namer.c_emis_keyValue_field_name];
-            sql = String.Format(sql, FormView.TableName, FormView.PrimaryKey, keyvalue.Replace("'", "''").Replace(",", "','"));
+            string[] keys = keyvalue.Split(',');
+            string[] marks = new string[keys.Length];
+            for (int i = 0; i < keys.Length; i++)
+            {
+                marks[i] = "{" + i + "}";
+            }
+            sql = String.Format(sql, FormView.TableName, FormView.PrimaryKey, string.Join("','", marks));
             eDbOperator dbo = dbmgr.CreateDbOperator();
-            dbo.ExecuteNonQuery(sql);
+            dbo.ExecuteNonQuery(sql, keys);
         }
 
         private void Modify()

@@ -30,7 +30,7 @@ namespace eMIS.Web
             get
             {
                 string ret = "";
-                if (_redirectUrl.StartsWith("http://") || _redirectUrl.StartsWith(_page.Request.ApplicationPath))
+                if (_redirectUrl.StartsWith("http://") || _redirectUrl.StartsWith("https://") || _redirectUrl.StartsWith(_page.Request.ApplicationPath))
                 {
                     ret = _redirectUrl;
                 }
@@ -81,7 +81,7 @@ namespace eMIS.Web
                 return;
             }
 
-            
+            val = val.ToLower();
             if (val == "true" || val == "on" || val == "1" || val == "yes")
             {
                 if (_page.Session[_sessionParamName] == null)

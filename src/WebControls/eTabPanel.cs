@@ -37,10 +37,10 @@ namespace eMIS.Web
                 ret.Append("<td style=\"width:15px;\"><div class=\"biaoqian_space\">&nbsp;</div></td>");
                 ret.Append("<td style=\"width:50px;\"><div class=\"");
                 ret.Append(i == 0 ? "biaoqian_active" : "biaoqian");
-                ret.Append("\" id=\"_tab_");
+                ret.Append("\" id=\"" + ID + "_tab_");
                 ret.Append(i);
                 ret.Append("\" onclick=\"_tab_click(");
-                ret.Append(i).Append(",").Append(_tabPages.Count);
+                ret.Append(i).Append(",").Append(_tabPages.Count).Append(",'").Append(ID).Append("'");
                 ret.Append(")\">");
                 ret.Append(_tabPages[i].Title);
                 ret.Append("</div></td>");
@@ -59,7 +59,7 @@ namespace eMIS.Web
                 {
                     displaystyle = " style='display:none'";
                 }
-                ret.Append(String.Format("<div id='_tab_{0}_cont' class='emis_tab_div_cont' {1} >", i, displaystyle));
+                ret.Append(String.Format("<div id='{2}_tab_{0}_cont' class='emis_tab_div_cont' {1} >", i, displaystyle, ID));
                 ret.Append(_tabPages[i].InnerHTML);
                 ret.Append("</div>");
             }
@@ -67,7 +67,7 @@ namespace eMIS.Web
             ret.Append("</td></tr>");
             ret.Append("</table>");
             div.InnerHtml = ret.ToString();
-            div.Page.ClientScript.RegisterStartupScript(GetType(), "_emis_tab_load", "_emis_tab_resize('" + ID + "')", true);
+            div.Page.ClientScript.RegisterStartupScript(GetType(), "_emis_tab_load_" + ID, "_emis_tab_resize('" + ID + "');", true);
 
             if (!div.Page.ClientScript.IsClientScriptBlockRegistered("_emis_web_tab_script_key"))
             {

@@ -30,8 +30,11 @@ function sql(query) {
     return execFileSync('mysql', ['-N', '--default-character-set=utf8mb4', 'emis', '-e', query]).toString().trim();
 }
 
-// the example site's demo data as example/App_Data/emis.sql creates it
+// the example site's demo data as example/App_Data/emis.sql creates it, and no uploaded files
 function resetData() {
+    for (const dir of ['upload', 'upload2']) {
+        fs.rmSync(path.join(__dirname, '../../example', dir), { recursive: true, force: true });
+    }
     execFileSync('mysql', ['--default-character-set=utf8mb4', 'emis'],
         { input: fs.readFileSync(path.join(__dirname, '../../example/App_Data/emis.sql')) });
 }

@@ -19,6 +19,9 @@ test('a request without a session gets the relogin message; the login page passe
     assert.match(await anonymous.textContent('body'), /SESSION 丢失/);
     await Promise.all([anonymous.waitForNavigation(), anonymous.click('text=重新登录')]);
     assert.strictEqual(await anonymous.locator('#userName').count(), 1);
+    // the login page's name in the query string does not open another page
+    const other = await anonymous.goto(SITE + '/Web3.aspx?back=Login.aspx');
+    assert.match(await other.text(), /^<div>SESSION 丢失<\/div>/);
     const page = await signedIn(b);
     assert.strictEqual(await page.textContent('#userName'), 'tester');
     await page.close();
@@ -77,9 +80,45 @@ test('add saves a new record with its calendar date, combox value and uploaded f
     await post(page, () => page.click('text=修改'));
     assert.strictEqual(await page.inputValue('#name'), '王五');
     await page.fill('#name', '王五改');
+    // a second file of the same name is kept beside the first one, under a unique name
+    fs.writeFileSync(file, 'second');
+    await page.setInputFiles('#filepath', file);
     await post(page, () => page.click('text=保存'));
     await page.waitForSelector('#name');
     assert.strictEqual(sql("select name from emis_demo where id='d03'"), '王五改');
+    const second = sql("select filepath from emis_demo where id='d03'");
+    assert.match(second, /^upload\/[0-9a-f]{32}_emis-upload\.txt$/);
+    assert.strictEqual(fs.readFileSync(path.join(__dirname, '../../example', second), 'utf8'), 'second');
+    assert.strictEqual(fs.readFileSync(path.join(__dirname, '../../example/upload/emis-upload.txt'), 'utf8'), 'uploaded');
+
+    // a page is not taken as a file to keep
+    const script = path.join(require('node:os').tmpdir(), 'emis-page.aspx');
+    fs.writeFileSync(script, '<%@ Page Language="C#" %>');
+    await page.setInputFiles('#filepath', script);
+    await post(page, () => page.click('text=保存'));
+    assert.match(await page.textContent('body'), /不允许上传此类型的文件：emis-page\.aspx/);
+    assert.ok(!fs.existsSync(path.join(__dirname, '../../example/upload/emis-page.aspx')));
+    assert.strictEqual(sql("select filepath from emis_demo where id='d03'"), second);
+    await page.close();
+});
+
+test('a key and values with quotes and markup show and save as they are', async () => {
+    sql(`update emis_demo set id='d''05', name='O''Neil <b>Team</b>', remark='<i>note</i>' where id='d05'`);
+    const page = await signedIn(b, '/Default.aspx');
+    const link = page.locator(`#grid1 tr:has(input[value="d'05"]) span.celllink`);
+    assert.strictEqual(await link.textContent(), "O'Neil <b>Team</b>");
+    await post(page, () => link.click());
+    assert.strictEqual(await page.inputValue('#_emis_keyvalue'), "d'05");
+    assert.strictEqual(await page.inputValue('#name'), "O'Neil <b>Team</b>");
+    assert.strictEqual(await page.inputValue('#remark'), '<i>note</i>');
+    // (the host's request validation turns away posted markup)
+    await page.fill('#name', "O'Neil & Team");
+    await page.fill('#remark', "it's saved");
+    await post(page, () => page.click('text=保存'));
+    await page.waitForSelector('#name');
+    assert.strictEqual(await page.inputValue('#_emis_keyvalue'), "d'05");
+    assert.strictEqual(await page.inputValue('#name'), "O'Neil & Team");
+    assert.strictEqual(sql(`select concat_ws('|', name, remark) from emis_demo where id='d''05'`), "O'Neil & Team|it's saved");
     await page.close();
 });
 

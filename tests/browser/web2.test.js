@@ -25,6 +25,9 @@ test('eGridView2 loads its first page from eHandler and page(2) the next rows', 
     await page.waitForFunction(() => document.getElementById('grid2_ckb0').value == 'd06');
     await page.click('#gridDiv tr:nth-child(2) td:nth-child(3)');
     assert.ok(await page.isChecked('#grid2_ckb0'));
+    // a second grid on the page loads too
+    await page.waitForSelector('#grid4_ckb1');
+    assert.strictEqual(await page.inputValue('#grid4_ckb1'), '2');
     await page.close();
 });
 
@@ -70,13 +73,18 @@ for (const merge of [false, true]) {
         await page.click('#category');
         await page.click('#category_values td:has-text("职员")');
         await page.fill('#remark', merge ? 'merged' : 'shown');
-        await page.setInputFiles('#filepath', file('emis-disk.txt', 'on disk'));
+        await page.setInputFiles('#filepath', file('emis-disk.txt', merge ? 'merged on disk' : 'on disk'));
         await page.setInputFiles('#photo', file('emis-photo.txt', 'in the database'));
         await Promise.all([page.waitForNavigation(), page.click('#save')]);
         await page.waitForSelector('#name');
 
-        assert.strictEqual(sql(`select concat_ws('|', birthday, status, category, remark, memo, filepath, photo_file, photo, attachments) from emis_demo where id='${key}'`),
-            `2022-02-03|1|职员|${merge ? 'merged' : 'shown'}|m|upload/emis-disk.txt|emis-photo.txt|in the database|${attachment}`);
+        assert.strictEqual(sql(`select concat_ws('|', birthday, status, category, remark, memo, photo_file, photo, attachments) from emis_demo where id='${key}'`),
+            `2022-02-03|1|职员|${merge ? 'merged' : 'shown'}|m|emis-photo.txt|in the database|${attachment}`);
+        // the second form's file of the same name is kept beside the first one, under a unique name
+        const disk = sql(`select filepath from emis_demo where id='${key}'`);
+        assert.match(disk, merge ? /^upload\/[0-9a-f]{32}_emis-disk\.txt$/ : /^upload\/emis-disk\.txt$/);
+        assert.strictEqual(fs.readFileSync(path.join(__dirname, '../../example', disk), 'utf8'), merge ? 'merged on disk' : 'on disk');
+        assert.strictEqual(fs.readFileSync(path.join(__dirname, '../../example/upload/emis-disk.txt'), 'utf8'), 'on disk');
         assert.strictEqual(fs.readFileSync(path.join(__dirname, '../../example/upload2', attachment), 'utf8'), 'web2 attachment');
         assert.strictEqual(await page.inputValue('#birthday'), '2022-02-03');
 
@@ -87,3 +95,28 @@ for (const merge of [false, true]) {
         await page.close();
     });
 }
+
+test('eFormView shows a key and values with quotes and markup as they are and saves them back', async () => {
+    sql(`update emis_demo set id='d''06', name='O''Neil <b>Team</b>', memo='a"b', remark='<i>note</i>', category='R&D <Team>' where id='d06'`);
+    sql(`insert into emis_status values ('R&D <Team>', '3')`);
+    const page = await signedIn(b, `/Web2.aspx?_emis_keyvalue=${encodeURIComponent("d'06")}`);
+    assert.strictEqual(await page.inputValue('#name'), "O'Neil <b>Team</b>");
+    assert.strictEqual(await page.inputValue('#memo'), 'a"b');
+    assert.strictEqual(await page.inputValue('#remark'), '<i>note</i>');
+    assert.strictEqual(await page.inputValue('#category'), 'R&D <Team>');
+    assert.deepStrictEqual(await page.$$eval('#status option', o => o.map(x => x.value + '=' + x.text)), ['1=在职', '2=离职', '3=R&D <Team>']);
+    await page.fill('#category', '');
+    await page.click('#category');
+    await page.click('#category_values td:has-text("R&D <Team>")');
+    assert.strictEqual(await page.inputValue('#category'), 'R&D <Team>');
+
+    // (the host's request validation turns away posted markup)
+    await page.fill('#name', "O'Neil & Team");
+    await page.fill('#remark', "it's saved");
+    await page.fill('#category', 'R&D');
+    await Promise.all([page.waitForNavigation(), page.click('#save')]);
+    await page.waitForSelector('#name');
+    assert.strictEqual(await page.inputValue('#name'), "O'Neil & Team");
+    assert.strictEqual(sql(`select concat_ws('|', name, remark, memo, category) from emis_demo where id='d''06'`), `O'Neil & Team|it's saved|a"b|R&D`);
+    await page.close();
+});

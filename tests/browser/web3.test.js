@@ -1,7 +1,7 @@
 // eMIS.Web3 in the browser (example/Web3.aspx): toolbar, tabs, grid, trees and selects, with eHandler behind them.
 const { test, before, after } = require('node:test');
 const assert = require('node:assert');
-const { browser, signedIn, resetData } = require('./site');
+const { browser, signedIn, sql, resetData } = require('./site');
 
 let b, page;
 before(async () => { resetData(); b = await browser(); page = await signedIn(b, '/Web3.aspx'); });
@@ -27,6 +27,11 @@ test('eGridView3 shows its first page and page(2) the next rows', async () => {
     await page.waitForFunction(() => document.getElementById('grid3_ckb0').value == 'd06');
     await page.click('#gridDiv tr:nth-child(3) td:nth-child(2)');
     assert.ok(await page.isChecked('#grid3_ckb1'));
+    // stored values with quotes and markup show as they are
+    sql(`update emis_demo set name='O''Neil <b>Team</b>' where id='d07'`);
+    await page.evaluate(() => grid3.page(2));
+    await page.waitForFunction(() => document.getElementById('grid3_ckb1').value == 'd07' && !document.getElementById('grid3_ckb1').checked);
+    assert.strictEqual(await page.textContent('#gridDiv tr:nth-child(3) td:nth-child(2)'), "O'Neil <b>Team</b>");
 });
 
 test('each eTreeView3 expands a node to its children, collapses it, and runs a node\'s event', async () => {
@@ -48,7 +53,7 @@ test('each eTreeView3 expands a node to its children, collapses it, and runs a n
     await page.waitForSelector('#tree4_a1');
     assert.strictEqual(await page.locator('#tree4_a1_img_').count(), 0);
     await page.click('#tree4_a1');
-    assert.strictEqual(await page.textContent('#clicked'), 'a1');
+    assert.strictEqual(await page.textContent('#clicked'), "a1's");
 });
 
 test('each eSelect lists its options from the database, the filtered one only the matching rows', async () => {

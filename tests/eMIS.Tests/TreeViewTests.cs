@@ -35,6 +35,28 @@ namespace eMIS.Tests
             Assert.Contains("A one", html);
             Assert.DoesNotContain("nodekey='b'", html);
             Assert.Equal(string.Empty, tree.GetChildrenHTML("a1"));
+
+            // a node key with a backslash reaches the database as it is
+            op.ExecuteNonQuery("insert into t_tree values ({0},'b','C',1,''),('c1',{0},'C one',1,'')", @"c\");
+            Assert.Contains("nodekey='c1'", tree.GetChildrenHTML(@"c\"));
+        }
+
+        [Fact]
+        public void AddedNodesFollowTheirNumericSortAndKeepLeafAndEvent()
+        {
+            eTreeView tree = new eTreeView("tree1");
+            tree.AddNode("root", "ten", "Ten", 10);
+            tree.AddNode("root", "two", "Two", 2);
+            eTreeNode leaf = new eTreeNode("root", "one", "One");
+            leaf.Sort = 1;
+            leaf.IsLeaf = true;
+            leaf.AddEventListener("nodeClicked", "one's");
+            tree.AddNode(leaf);
+
+            Assert.Equal(new[] { "one", "two", "ten" }, tree.GetChildren().Select(n => n.ID).ToArray());
+            string html = tree.GetChildrenHTML("root");
+            Assert.DoesNotContain("tree1_one_img_", html);
+            Assert.Contains("evt=\"nodeClicked(&#39;one\\u0027s&#39;)\"", html);
         }
 
         [Fact]

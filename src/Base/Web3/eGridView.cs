@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Collections;
 using System.Web.UI;
@@ -304,10 +305,10 @@ namespace eMIS.Web3
 				//双击事件，整行双击时触发
 				if (RowDoubleClickHandler.Length > 0)
 				{
-					sb.AppendFormat(" ondblclick=\"{0}('{1}')\"", RowDoubleClickHandler, primaryKey);
+					sb.AppendFormat(" ondblclick=\"{0}('{1}')\"", RowDoubleClickHandler, HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(primaryKey)));
 				}
 				sb.Append(">");
-				sb.AppendFormat("<td><input type='checkbox' name='{2}_ckbrow' id='{2}_ckb{0}' value='{1}'/></td>", row_i, primaryKey, this._id);
+				sb.AppendFormat("<td><input type='checkbox' name='{2}_ckbrow' id='{2}_ckb{0}' value='{1}'/></td>", row_i, HttpUtility.HtmlAttributeEncode(primaryKey), this._id);
 				foreach (eGridViewField field in this.Columns)
 				{
 					if (field.DataFormat.Length == 0)
@@ -351,7 +352,7 @@ namespace eMIS.Web3
 						{
 							displayText = field.NullOrEmptyText;
 						}
-						sb.AppendFormat("<td><span class='celllink' onclick=\"{0}('{1}')\">{2}</span></td>", ((eGridViewLinkField)field).ClickHandler, row[field.DataField], field.Text.Length > 0 ? field.Text : displayText);
+						sb.AppendFormat("<td><span class='celllink' onclick=\"{0}('{1}')\">{2}</span></td>", ((eGridViewLinkField)field).ClickHandler, HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Convert.ToString(row[field.DataField]))), field.Text.Length > 0 ? field.Text : HttpUtility.HtmlEncode(displayText));
 					}
 					else if (field is eGridViewFileUpload2Field)
 					{
@@ -364,14 +365,14 @@ namespace eMIS.Web3
 							{
 								fi ++;
 								var uf = (eGridViewFileUpload2Field)field;
-								fileSb.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{0}' style='width:{3}'>{2}</span>&nbsp;&nbsp;", f, uf.UploadPath, uf.HideFileName ? string.Format("附件{0}", fi) : f, uf.HideFileName ? "30px" : uf.FileNameDisplayWidth);
+								fileSb.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{4}' style='width:{3}'>{2}</span>&nbsp;&nbsp;", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(f)), uf.UploadPath, uf.HideFileName ? string.Format("附件{0}", fi) : HttpUtility.HtmlEncode(f), uf.HideFileName ? "30px" : uf.FileNameDisplayWidth, HttpUtility.HtmlAttributeEncode(f));
 							}
 						}
 						sb.AppendFormat("<td>{0}</td>", fileSb.ToString());
 					}
 					else
 					{
-						sb.AppendFormat("<td onclick='_onrowclick({0},{1})'>{2}</td>", _id, row_i, displayText);
+						sb.AppendFormat("<td onclick='_onrowclick({0},{1})'>{2}</td>", _id, row_i, HttpUtility.HtmlEncode(displayText));
 					}
 				}
 				sb.Append("</tr>");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Collections;
 using System.Web.UI;
@@ -288,7 +289,7 @@ namespace eMIS.Web3
 			{
 				sb.AppendFormat("<td style='width:{3};'><span id='{0}_img_' nodeId='{0}' nodekey='{5}' isExpand='-1' onclick=\"{4}.expandCollapseTreeViewNode(this)\" style='cursor:pointer;'><img src='{1}'/></span></td>", nodeKey, GetAbsoluteUrl(CollapseImageUrl) , GetAbsoluteUrl(ExpandImageUrl), this.NodeIndent, this._id, node.ID);
 			}
-			sb.AppendFormat("<td><img id='{0}_img' src='{1}'/>&nbsp;<span id='{0}' nodekey='{4}' parnodekey='{6}' evt=\"{5}\" onclick=\"{3}.clickTreeViewNode(this)\" style='cursor:pointer;white-space:nowrap;'>{2}</span></td>", nodeKey, GetAbsoluteUrl(imgUrl), node.Text, this._id, node.ID, node.ClientEventHandler, node.ParentId);
+			sb.AppendFormat("<td><img id='{0}_img' src='{1}'/>&nbsp;<span id='{0}' nodekey='{4}' parnodekey='{6}' evt=\"{5}\" onclick=\"{3}.clickTreeViewNode(this)\" style='cursor:pointer;white-space:nowrap;'>{2}</span></td>", nodeKey, GetAbsoluteUrl(imgUrl), HttpUtility.HtmlEncode(node.Text), this._id, node.ID, HttpUtility.HtmlAttributeEncode(node.ClientEventHandler), node.ParentId);
 			sb.Append("</tr>");
 			sb.AppendFormat("<tr><td></td><td><div id='{0}_subdiv' style='display:none;'></div></td></tr>", nodeKey);
 			return sb.ToString();

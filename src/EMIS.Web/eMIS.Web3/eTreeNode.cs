@@ -153,7 +153,7 @@ namespace eMIS.Web3
             {
                 if (item.GetType() == typeof(String))
                 {
-                    funcArgs.Append("'").Append(item).Append("',");
+                    funcArgs.Append("'").Append(System.Web.HttpUtility.JavaScriptStringEncode((String)item)).Append("',");
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Web;
 using System.Web.UI.WebControls;
 using System.Data;
 using System.Web.UI.HtmlControls;
@@ -161,7 +162,7 @@ namespace eMIS.Web2
         public override string GetHTML()
         {
             String html = "<input type='hidden' name='{0}' id='{0}' value='{1}'/>";
-            return string.Format(html, ID, DataValue);
+            return string.Format(html, ID, HttpUtility.HtmlAttributeEncode(Convert.ToString(DataValue)));
         }
     }
 
@@ -186,7 +187,7 @@ namespace eMIS.Web2
         public override string GetHTML()
         {
             String html = "<input type='text' name='{0}' id='{0}' value='{1}' visible='{2}' class='{3}' style='{4}' />";
-            string strDataValue = Convert.ToString(DataValue);
+            string strDataValue = HttpUtility.HtmlAttributeEncode(Convert.ToString(DataValue));
             return string.Format(html, ID, strDataValue, Visiable, CssClass, Style);
         }
     }
@@ -259,7 +260,7 @@ namespace eMIS.Web2
             {
                 sb.Append(" class='").Append(CssClass).Append("'");
             }
-            sb.Append(">").Append(DataValue).Append("</textarea>");
+            sb.Append(">").Append(HttpUtility.HtmlEncode(DataValue)).Append("</textarea>");
             return sb.ToString();
         }
     }
@@ -493,7 +494,7 @@ namespace eMIS.Web2
         public override string GetHTML()
         {
             StringBuilder sbHtml = new StringBuilder();
-            sbHtml.AppendFormat("<input type='text' id='{0}' name='{0}' value='{1}' class='{2}' style='{3}' onclick=\"_showComboxValuePanel('{0}')\" />", ID, Convert.ToString(DataValue), CssClass, Style);
+            sbHtml.AppendFormat("<input type='text' id='{0}' name='{0}' value='{1}' class='{2}' style='{3}' onclick=\"_showComboxValuePanel('{0}')\" />", ID, HttpUtility.HtmlAttributeEncode(Convert.ToString(DataValue)), CssClass, Style);
             sbHtml.AppendFormat("<div id='{0}_values' class='emis_combox_plane' style='display:none;'>", ID);
             sbHtml.Append("<div class='emis_combox_plane_1'>");
             sbHtml.AppendFormat("<table id='{0}_table' border='0' cellpadding='2' cellspacing='2' style='width:100%;' class='emis_combox_plane_table'>", ID);
@@ -507,7 +508,7 @@ namespace eMIS.Web2
                         {
                             sbHtml.Append("<tr><td ");
                             sbHtml.Append(" onmouseout=\"this.className='tablerowout';\" onmouseover=\"this.className='tablerowover';\" ");
-                            sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(dr[0]).Append("')\">").Append(dr[0]).Append("</td></tr>");
+                            sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Convert.ToString(dr[DataSource.Columns.Count == 1 ? 0 : 1])))).Append("')\">").Append(HttpUtility.HtmlEncode(dr[0])).Append("</td></tr>");
                         }
                     }
                 }
@@ -519,7 +520,7 @@ namespace eMIS.Web2
                         string[] valuesz = item.Split(new char[] { ',' });
                         sbHtml.Append("<tr><td ");
                         sbHtml.Append(" onmouseout=\"this.className='tablerowout';\" onmouseover=\"this.className='tablerowover';\" ");
-                        sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(valuesz[0]).Append("')\">").Append(valuesz[1]).Append("</td></tr>");
+                        sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(valuesz[0]))).Append("')\">").Append(HttpUtility.HtmlEncode(valuesz[1])).Append("</td></tr>");
                     }
                 }
             }

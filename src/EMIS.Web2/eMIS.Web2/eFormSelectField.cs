@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Web;
 using System.Web.UI.WebControls;
 
 namespace eMIS.Web2
@@ -44,7 +45,7 @@ namespace eMIS.Web2
                         value = DataSource.Columns.Count == 1 ? name : Convert.ToString(dr[1]);
                         sbHtml.Append(
                             string.Format("<option value='{0}' {2}>{1}</option>",
-                            value, name,
+                            HttpUtility.HtmlAttributeEncode(value), HttpUtility.HtmlEncode(name),
                             DataValue == null ? "" : DataValue.ToString() == value ? "selected='selected'" : ""));
 
                     }
@@ -59,7 +60,7 @@ namespace eMIS.Web2
                         name = pair[0];
                         sbHtml.Append(
                             string.Format("<option value='{0}' {2}>{1}</option>",
-                            value, name,
+                            HttpUtility.HtmlAttributeEncode(value), HttpUtility.HtmlEncode(name),
                             DataValue == null ? "" : DataValue.ToString() == value ? "selected='selected'" : ""));
 
                     }

@@ -191,7 +191,7 @@ namespace eMIS.Web2
 
             foreach (eFormField ff in _columns)
             {
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && ff.Editable)
                 {
                     ff.DataValue = dt.Rows[0][ff.DataField];
                 }
@@ -277,7 +277,7 @@ namespace eMIS.Web2
             html.Append("<table border='1' cellspacing='0' cellpadding='4' class='").Append(CssClass).Append("'>");
             foreach (eFormField ff in _columns)
             {
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && ff.Editable)
                 {
                     ff.DataValue = dt.Rows[0][ff.DataField];
                 }
@@ -333,10 +333,10 @@ namespace eMIS.Web2
             }
             else
             {
-                sqlCmd = "select {0} from {1} where {2} = '{3}'";
+                sqlCmd = "select {0} from {1} where {2} = '{{0}}'";
             }
-            sqlCmd = String.Format(sqlCmd, Fields, TableName, PrimaryKey, keyValue.Replace("'", "''"));
-            adapter.SelectCommandText = sqlCmd;
+            sqlCmd = String.Format(sqlCmd, Fields, TableName, PrimaryKey);
+            adapter.SetSelectCommand(sqlCmd, keyValue);
             adapter.Fill(dtTable);
             return dtTable;
         }
@@ -374,7 +374,7 @@ namespace eMIS.Web2
                 string strVal;
                 foreach (eFormField ff in _columns)
                 {
-                    if (ff.DataField == PrimaryKey)
+                    if (ff.DataField == PrimaryKey || !ff.Editable)
                     {
                         continue;
                     }
@@ -403,10 +403,11 @@ namespace eMIS.Web2
                                     {
                                         Directory.CreateDirectory(uploadPath);
                                     }
-                                    string phisicPath = uploadPath.TrimEnd(new char[] { '\\' }) + "\\" + info.Name;
+                                    string fileName = eMIS.Web.eFormView.GetUploadFileName(uploadPath, info.Name);
+                                    string phisicPath = uploadPath.TrimEnd(new char[] { '\\' }) + "\\" + fileName;
                                     hpf.SaveAs(phisicPath);
 
-                                    dr[ff.DataField] = webPath + "/" + info.Name;
+                                    dr[ff.DataField] = webPath + "/" + fileName;
                                     break;
                                 }
                             }
@@ -460,9 +461,9 @@ namespace eMIS.Web2
 
                 StringBuilder sbScrip = new StringBuilder();
                 sbScrip.Append("<html><body>");
-                sbScrip.Append("<form name='form1' method='post' action='" + url + "'>");
+                sbScrip.Append("<form name='form1' method='post' action='" + HttpUtility.HtmlAttributeEncode(url) + "'>");
                 sbScrip.Append("<input type='hidden' name='_emis_action' value=\"edit\" />");
-                sbScrip.Append("<input type='hidden' name='_emis_keyvalue' value='" + _keyValue + "'/>");
+                sbScrip.Append("<input type='hidden' name='_emis_keyvalue' value='" + HttpUtility.HtmlAttributeEncode(_keyValue) + "'/>");
                 sbScrip.Append("</form>保存成功！");
                 sbScrip.Append("</body></html>");
                 sbScrip.Append("<script type='text/javascript'>form1.submit();</script>");

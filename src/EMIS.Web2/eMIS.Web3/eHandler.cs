@@ -125,7 +125,7 @@ namespace eMIS.Web3
             }
 
             eDataAdapter da = new eDbManager(tree.DbConfigString).CreateDataAdapter();
-            da.SelectCommandText = string.Format(tree.DataSourceSql, parentId.Replace("'", "''"));
+            da.SetSelectCommand(tree.DataSourceSql, parentId);
             DataTable dt = new DataTable();
             da.Fill(dt);
             foreach (DataRow row in dt.Rows)
@@ -149,17 +149,13 @@ namespace eMIS.Web3
         }
 
         /// <summary>
-        /// 下拉框：DbConfigString上SelectCommandText的值和文本(或ValueMember、DisplayMember)，FilterValues依次填入语句的{0}、{1}...
+        /// 下拉框：DbConfigString上SelectCommandText的值和文本(或ValueMember、DisplayMember)，FilterValues依次作为语句中'{0}'或{0}、{1}...的参数值
         /// </summary>
         private static string GetSelectHTML(eSelect select, string filterValues)
         {
             string[] values = (filterValues ?? select.FilterValues).Split(',');
-            for (int i = 0; i < values.Length; i++)
-            {
-                values[i] = values[i].Replace("'", "''");
-            }
             eDataAdapter da = new eDbManager(select.DbConfigString).CreateDataAdapter();
-            da.SelectCommandText = string.Format(select.SelectCommandText, values);
+            da.SetSelectCommand(select.SelectCommandText, values);
             DataTable dt = new DataTable();
             da.Fill(dt);
 

@@ -254,7 +254,7 @@ namespace eMIS.Web
             foreach (eFormField column in _columns)
             {
 
-                if (data.Rows.Count > 0)
+                if (data.Rows.Count > 0 && column.Editable)
                 {
                     column.DataValue = data.Rows[0][column.DataField];
                 }
@@ -323,7 +323,7 @@ namespace eMIS.Web
             foreach (eFormField column in _columns)
             {
 
-                if (data.Rows.Count > 0)
+                if (data.Rows.Count > 0 && column.Editable)
                 {
                     column.DataValue = data.Rows[0][column.DataField];
                 }
@@ -352,6 +352,7 @@ namespace eMIS.Web
                         sb.Append(this.BuildCombox(column));
                         break;
                     case eControlTypes.Datetime:
+                        sb.Append(this.BuildDate(column));
                         break;
                     case eControlTypes.HiddenField:
                         break;
@@ -405,11 +406,10 @@ namespace eMIS.Web
             }
             else
             {
-                id = id.Replace("'", "''");
-                sql = "select {0} from {1} where {2} = '{3}'";
+                sql = "select {0} from {1} where {2} = '{{0}}'";
             }
-            sql = string.Format(sql, this.Fields, this.TableName, this.PrimaryKey, id);
-            adapter.SelectCommandText = sql;
+            sql = string.Format(sql, this.Fields, this.TableName, this.PrimaryKey);
+            adapter.SetSelectCommand(sql, id);
             adapter.Fill(dt);
             return dt;
         }
@@ -443,7 +443,7 @@ namespace eMIS.Web
 
             foreach (eFormField column in Columns)
             {
-                if (column.DataField == PrimaryKey)
+                if (column.DataField == PrimaryKey || !column.Editable)
                 {
                     continue;
                 }
@@ -469,9 +469,10 @@ namespace eMIS.Web
                             {
                                 Directory.CreateDirectory(saveDir);
                             }
-                            string saveFile = saveDir.TrimEnd('\\') + "\\" + fi.Name;
+                            string fileName = GetUploadFileName(saveDir, fi.Name);
+                            string saveFile = saveDir.TrimEnd('\\') + "\\" + fileName;
                             file1.SaveAs(saveFile);
-                            dr[column.DataField] = uploadPath + "/" + fi.Name;
+                            dr[column.DataField] = uploadPath + "/" + fileName;
                             break;
                         }
                     }
@@ -510,9 +511,9 @@ namespace eMIS.Web
                     _form1.Page.Response.Clear();
                     StringBuilder sbHtml = new StringBuilder();
                     sbHtml.Append("<html><body>");
-                    sbHtml.Append("<form name='form1' method='post' action='" + requestUrl + "'>");
+                    sbHtml.Append("<form name='form1' method='post' action='" + HttpUtility.HtmlAttributeEncode(requestUrl) + "'>");
                     sbHtml.Append("<input type='hidden' name='_emis_action' value=\"edit\" />");
-                    sbHtml.Append("<input type='hidden' name='_emis_keyvalue' value='" + _keyValue + "'/>");
+                    sbHtml.Append("<input type='hidden' name='_emis_keyvalue' value='" + HttpUtility.HtmlAttributeEncode(_keyValue) + "'/>");
                     sbHtml.Append("</form>保存成功！");
                     sbHtml.Append("</body></html>");
                     sbHtml.Append("<script type='text/javascript'>form1.submit();</script>");
@@ -520,6 +521,28 @@ namespace eMIS.Web
                     _form1.Page.Response.End();
                 }
             }
+        }
+
+        /// <summary>
+        /// 服务器会执行或保护的文件扩展名，不允许上传
+        /// </summary>
+        private static readonly string[] c_executableExtensions = { ".aspx", ".ashx", ".asmx", ".asax", ".ascx", ".master", ".config", ".svc", ".axd", ".soap", ".rem", ".cshtml", ".vbhtml", ".asp", ".php" };
+
+        /// <summary>
+        /// 上传文件保存到saveDir时的文件名：客户端文件名本身，已有同名文件时前加唯一编码；服务器会执行的文件不允许上传
+        /// </summary>
+        public static string GetUploadFileName(string saveDir, string clientFileName)
+        {
+            string fileName = Path.GetFileName(clientFileName.Replace('\\', '/')).TrimEnd('.', ' ');
+            if (Array.IndexOf(c_executableExtensions, Path.GetExtension(fileName).ToLower()) >= 0)
+            {
+                throw new HttpException(403, "不允许上传此类型的文件：" + fileName);
+            }
+            if (File.Exists(saveDir.TrimEnd('\\') + "\\" + fileName))
+            {
+                fileName = Guid.NewGuid().ToString("N") + "_" + fileName;
+            }
+            return fileName;
         }
 
         private void DoPostBack()
@@ -576,19 +599,19 @@ namespace eMIS.Web
         private string BuildHiddenField(eFormField field)
         {
             string tempHtml = "<input type='hidden' name='{0}' id='{0}' value='{1}'/>";
-            return string.Format(tempHtml, field.ID, field.DataValue);
+            return string.Format(tempHtml, field.ID, HttpUtility.HtmlAttributeEncode(Convert.ToString(field.DataValue)));
         }
         private string BuildTextBox(eFormField field)
         {
             string tempHtml = "<input type='text' name='{0}' id='{0}' value='{1}' visible='{2}' class='{3}' style='{4}' />";
-            string val = Convert.ToString(field.DataValue);
+            string val = HttpUtility.HtmlAttributeEncode(Convert.ToString(field.DataValue));
             return string.Format(tempHtml, field.ID, val, field.Visiable, field.CssClass, field.Style);
         }
         private string BuildCombox(eFormField field)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(string.Format("<input type='text' id='{0}' name='{0}' value='{1}' class='{2}' style='{3}' onclick=\"_showComboxValuePanel('{0}')\" />",
-                field.ID, Convert.ToString(field.DataValue), field.CssClass, field.Style));
+                field.ID, HttpUtility.HtmlAttributeEncode(Convert.ToString(field.DataValue)), field.CssClass, field.Style));
             sb.Append("<div id='").Append(field.ID).Append("_values' class='emis_combox_plane' style='display:none;'>");
             sb.Append("<div class='emis_combox_plane_1'>");
             sb.Append("<table id='").Append(field.ID).Append("_table' border='0' cellpadding='2' cellspacing='2' style='width:100%;' class='emis_combox_plane_table'>");
@@ -604,7 +627,7 @@ namespace eMIS.Web
                     {
                         sb.Append("<tr><td ");
                         sb.Append(" onmouseout=\"this.className='tablerowout';\" onmouseover=\"this.className='tablerowover';\" ");
-                        sb.Append(" onclick=\"_selectComboxValue('").Append(field.ID).Append("','").Append(dr[0]).Append("')\">").Append(dr[0]).Append("</td></tr>");
+                        sb.Append(" onclick=\"_selectComboxValue('").Append(field.ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Convert.ToString(dr[dt.Columns.Count == 1 ? 0 : 1])))).Append("')\">").Append(HttpUtility.HtmlEncode(dr[0])).Append("</td></tr>");
                     }
                 }
                 else
@@ -616,7 +639,7 @@ namespace eMIS.Web
                         string[] keyvalues = kv.Split(',');
                         sb.Append("<tr><td ");
                         sb.Append(" onmouseout=\"this.className='tablerowout';\" onmouseover=\"this.className='tablerowover';\" ");
-                        sb.Append(" onclick=\"_selectComboxValue('").Append(field.ID).Append("','").Append(keyvalues[0]).Append("')\">").Append(keyvalues[1]).Append("</td></tr>");
+                        sb.Append(" onclick=\"_selectComboxValue('").Append(field.ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(keyvalues[0]))).Append("')\">").Append(HttpUtility.HtmlEncode(keyvalues[1])).Append("</td></tr>");
                     }
                 }
 
@@ -629,7 +652,7 @@ namespace eMIS.Web
         private string BuildSelect(eFormField field)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(string.Format("<select name='{0}' id='{0}' ovalue=\"{1}\">", field.ID, field.DataValue));
+            sb.Append(string.Format("<select name='{0}' id='{0}' ovalue=\"{1}\">", field.ID, HttpUtility.HtmlAttributeEncode(Convert.ToString(field.DataValue))));
             if (field.Binding.Length > 0)
             {
                 string text;
@@ -644,7 +667,7 @@ namespace eMIS.Web
                     {
                         text = Convert.ToString(dr[0]);
                         value = dt.Columns.Count == 1 ? text : Convert.ToString(dr[1]);
-                        sb.Append(string.Format("<option value='{0}' {2}>{1}</option>", value, text, field.DataValue == null ? "" : (field.DataValue.ToString() == value) ? "selected='selected'" : ""));
+                        sb.Append(string.Format("<option value='{0}' {2}>{1}</option>", HttpUtility.HtmlAttributeEncode(value), HttpUtility.HtmlEncode(text), field.DataValue == null ? "" : (field.DataValue.ToString() == value) ? "selected='selected'" : ""));
                     }
                 }
                 else
@@ -655,7 +678,7 @@ namespace eMIS.Web
                         string[] keyvalues = kv.Split(',');
                         value = keyvalues[1];
                         text = keyvalues[0];
-                        sb.Append(string.Format("<option value='{0}' {2}>{1}</option>", value, text, field.DataValue == null ? "" : (field.DataValue.ToString() == value) ? "selected='selected'" : ""));
+                        sb.Append(string.Format("<option value='{0}' {2}>{1}</option>", HttpUtility.HtmlAttributeEncode(value), HttpUtility.HtmlEncode(text), field.DataValue == null ? "" : (field.DataValue.ToString() == value) ? "selected='selected'" : ""));
                     }
                 }
             }
@@ -686,7 +709,7 @@ namespace eMIS.Web
                 sb.Append(" class='").Append(field.CssClass).Append("'");
             }
 
-            sb.Append(">").Append(field.DataValue).Append("</textarea>");
+            sb.Append(">").Append(HttpUtility.HtmlEncode(field.DataValue)).Append("</textarea>");
 
             return sb.ToString();
         }

@@ -1,8 +1,8 @@
-// eMIS.Web eTabPanel: tab i of count shows its content _tab_{i}_cont and hides the others.
-function _tab_click(index, count) {
+// eMIS.Web eTabPanel {id}: tab i of count shows its content {id}_tab_{i}_cont and hides the others.
+function _tab_click(index, count, id) {
     for (var i = 0; i < count; i++) {
-        document.getElementById('_tab_' + i).className = i == index ? 'biaoqian_active' : 'biaoqian';
-        document.getElementById('_tab_' + i + '_cont').style.display = i == index ? '' : 'none';
+        document.getElementById(id + '_tab_' + i).className = i == index ? 'biaoqian_active' : 'biaoqian';
+        document.getElementById(id + '_tab_' + i + '_cont').style.display = i == index ? '' : 'none';
     }
 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI;
@@ -102,7 +103,7 @@ namespace eMIS.Web
             {
                 if (obj.GetType() == typeof(string))
                 {
-                    sb.Append("'").Append(obj).Append("',");
+                    sb.Append("'").Append(HttpUtility.JavaScriptStringEncode((string)obj)).Append("',");
                 }
                 else
                 {
@@ -151,18 +152,18 @@ namespace eMIS.Web
             }
             else
             {
-                sb.Append(" ondblclick=\"").Append(_customValueBoxDblClickHandler).Append("\"");
+                sb.Append(" ondblclick=\"").Append(HttpUtility.HtmlAttributeEncode(_customValueBoxDblClickHandler)).Append("\"");
             }
             sb.Append(">");
             string values = "";
             foreach (ListItem item in _valueList)
             {
-                sb.Append("<option value=\"").Append(item.Value).Append("\">");
-                sb.Append(item.Text).Append("</option>");
+                sb.Append("<option value=\"").Append(HttpUtility.HtmlAttributeEncode(item.Value)).Append("\">");
+                sb.Append(HttpUtility.HtmlEncode(item.Text)).Append("</option>");
                 values = values + item.Value + ",";
             }
             sb.Append("</select>");
-            sb.Append("<input type='hidden' id='" + ID + "' name='" + ID + "' value=\"" + values.TrimEnd(',') + "\" />");
+            sb.Append("<input type='hidden' id='" + ID + "' name='" + ID + "' value=\"" + HttpUtility.HtmlAttributeEncode(values.TrimEnd(',')) + "\" />");
             sb.Append("</td>");
 
             //按钮
@@ -181,13 +182,13 @@ namespace eMIS.Web
             }
             else
             {
-                sb.Append(" ondblclick=\"").Append(_customSourceBoxDblClickHandler).Append("\"");
+                sb.Append(" ondblclick=\"").Append(HttpUtility.HtmlAttributeEncode(_customSourceBoxDblClickHandler)).Append("\"");
             }
             sb.Append(">");
             foreach (ListItem item in _sourceList)
             {
-                sb.Append("<option value=\"").Append(item.Value).Append("\">");
-                sb.Append(item.Text).Append("</option>");
+                sb.Append("<option value=\"").Append(HttpUtility.HtmlAttributeEncode(item.Value)).Append("\">");
+                sb.Append(HttpUtility.HtmlEncode(item.Text)).Append("</option>");
             }
             sb.Append("</select>");
             sb.Append("</td></tr></table>");

@@ -101,7 +101,7 @@ namespace eMIS.Web
 
             Init();
 
-            string requestPath = httpApp.Context.Request.Url.ToString();
+            string requestPath = httpApp.Context.Request.FilePath;
 
             if (!string.IsNullOrEmpty(eWebConfigReader.GetKeyValue(C_WEBCONFIG_KEY_LOGINFILE)))
                 _ignorePage = eWebConfigReader.GetKeyValue(C_WEBCONFIG_KEY_LOGINFILE);

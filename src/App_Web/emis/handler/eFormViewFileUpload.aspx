@@ -2,7 +2,8 @@
 <%@ Import Namespace="System.IO" %>
 <script runat="server">
     // eFormFileUpload2's upload page, opened in its iframe: ?dir=&ctrlid=&r=&ms=
-    // saves the file under dir in the application (a random name when r=1, none over ms MB),
+    // saves the file under dir in the application (a random name when r=1, a unique one when the name is taken,
+    // none over ms MB nor of a type the server runs),
     // appends its name to the parent's hidden {ctrlid} and lists the names with _showUploadFiles.
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -16,13 +17,22 @@
             message.InnerText = "文件不能超过" + Request["ms"] + "M";
             return;
         }
-        string name = Path.GetFileName(file.FileName);
+        string dir = Request.PhysicalApplicationPath.TrimEnd('\\') + "\\" + Request["dir"].Replace("/", "\\");
+        Directory.CreateDirectory(dir);
+        string name;
+        try
+        {
+            name = eMIS.Web.eFormView.GetUploadFileName(dir, file.FileName);
+        }
+        catch (HttpException ex)
+        {
+            message.InnerText = ex.Message;
+            return;
+        }
         if (Request["r"] == "1")
         {
             name = Guid.NewGuid().ToString("N") + Path.GetExtension(name);
         }
-        string dir = Request.PhysicalApplicationPath.TrimEnd('\\') + "\\" + Request["dir"].Replace("/", "\\");
-        Directory.CreateDirectory(dir);
         file.SaveAs(dir.TrimEnd('\\') + "\\" + name);
         string ctrlId = HttpUtility.JavaScriptStringEncode(Request["ctrlid"]);
         ClientScript.RegisterStartupScript(GetType(), "uploaded", string.Format(
