@@ -10,10 +10,10 @@ namespace eMIS.Web
     {
 
         #region 字段属性
-        public eFormField(string text, string filed)
+        public eFormField(string text, string field)
         {
             FieldText = text;
-            DataField = filed;
+            DataField = field;
             _controlType = eControlTypes.TextBox;
             ID = string.Empty;
             Style = string.Empty;

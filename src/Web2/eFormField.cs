@@ -517,10 +517,10 @@ namespace eMIS.Web2
                     string[] values = Binding.Split(new char[] { ';' });
                     foreach (string item in values)
                     {
-                        string[] valuesz = item.Split(new char[] { ',' });
+                        string[] pair = item.Split(new char[] { ',' });
                         sbHtml.Append("<tr><td ");
                         sbHtml.Append(" onmouseout=\"this.className='tablerowout';\" onmouseover=\"this.className='tablerowover';\" ");
-                        sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(valuesz[0]))).Append("')\">").Append(HttpUtility.HtmlEncode(valuesz[1])).Append("</td></tr>");
+                        sbHtml.Append(" onclick=\"_selectComboxValue('").Append(ID).Append("','").Append(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(pair[0]))).Append("')\">").Append(HttpUtility.HtmlEncode(pair[1])).Append("</td></tr>");
                     }
                 }
             }

@@ -201,7 +201,7 @@ namespace eMIS.Web2
             sb.AppendFormat("{0}.renderTo='{1}';",this.ID,div1.ID);
             sb.AppendFormat("_resourcesPath =\"{0}\";",this._resourcesPath);
             div1.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), string.Format("_grid_{0}_config", this._id), sb.ToString(), true);
-            div1.Page.ClientScript.RegisterStartupScript(this.GetType(),"_fff_" + this._id,this._id+".load();",true);
+            div1.Page.ClientScript.RegisterStartupScript(this.GetType(),"_grid_" + this._id + "_load",this._id+".load();",true);
 
         }
 
@@ -244,19 +244,19 @@ namespace eMIS.Web2
             sb.Append("</tr>");
 
             //显示数据内容行
-            string cellValue = "", _id_key="";
+            string cellValue = "", keyValue="";
             int rowIndex = 0;
             foreach (DataRow row in this._dataTable.Rows)
             {
-                _id_key = Convert.ToString(row[PrimaryKey]);
+                keyValue = Convert.ToString(row[PrimaryKey]);
                 sb.Append("<tr onmouseover=\"this.className='gridhover'\" onmouseout=\"this.className='gridout'\"");
                 if (this.RowDoubleClickHandler.Length > 0)
                 {
-                    sb.AppendFormat(" ondblclick=\"{0}('{1}')\"", this.RowDoubleClickHandler, JsAttr(_id_key));
+                    sb.AppendFormat(" ondblclick=\"{0}('{1}')\"", this.RowDoubleClickHandler, JsAttr(keyValue));
                 }
                 sb.Append(">");
                 //加载选择行.
-                sb.AppendFormat("<td><input type='checkbox' name='{2}_ckbrow' id='{2}_ckb{0}' value='{1}'/></td>", rowIndex, HttpUtility.HtmlAttributeEncode(_id_key), this._id);
+                sb.AppendFormat("<td><input type='checkbox' name='{2}_ckbrow' id='{2}_ckb{0}' value='{1}'/></td>", rowIndex, HttpUtility.HtmlAttributeEncode(keyValue), this._id);
                 foreach (eGridViewField col in this.Columns)
                 {
                     if (col.DataFormat.Length == 0)
@@ -304,18 +304,18 @@ namespace eMIS.Web2
                             ((eGridViewLinkField)col).ClickHandler, JsAttr(Convert.ToString(row[col.DataField])),col.Text.Length>0?col.Text:cellValue);
                     } else if(col is eGridViewFileUpload2Field){
                         string[] files=cellValue.Split('|');
-                        StringBuilder sbcfu = new StringBuilder();
+                        StringBuilder fileSb = new StringBuilder();
                         int i=0;
                         foreach (string item in files) {
                             if(item.Length>0){
                                 i++;
-                                eGridViewFileUpload2Field cfu=(eGridViewFileUpload2Field)col;
-                                sbcfu.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{4}' style='width:{3}'>{2}</span>&nbsp;&nbsp;",
-                                    JsAttr(item),cfu.UploadPath,cfu.HideFileName?string.Format("附件{0}",i):HttpUtility.HtmlEncode(item),cfu.HideFileName?"30px":cfu.FileNameDisplayWidth,
+                                eGridViewFileUpload2Field fileField=(eGridViewFileUpload2Field)col;
+                                fileSb.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{4}' style='width:{3}'>{2}</span>&nbsp;&nbsp;",
+                                    JsAttr(item),fileField.UploadPath,fileField.HideFileName?string.Format("附件{0}",i):HttpUtility.HtmlEncode(item),fileField.HideFileName?"30px":fileField.FileNameDisplayWidth,
                                     HttpUtility.HtmlAttributeEncode(item));
                             }
                         }
-                        sb.AppendFormat("<td>{0}</td>", sbcfu.ToString());
+                        sb.AppendFormat("<td>{0}</td>", fileSb.ToString());
                     }else{
                         sb.AppendFormat("<td onclick='_onrowclick({0},{1})'>{2}</td>", this._id, rowIndex, HttpUtility.HtmlEncode(cellValue));
                     }

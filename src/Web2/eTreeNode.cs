@@ -37,7 +37,7 @@ namespace eMIS.Web2
         /// </summary>
         public string Name { get { return this._id; } set { this._id = value; } }
         /// <summary>
-        /// the defining­ text for th­e current tre­e node.
+        /// the defining text for the current tree node.
         /// </summary>
         public string Text { get { return this._text; } set { this._text = value; } }
         /// <summary>

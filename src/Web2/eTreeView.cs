@@ -116,15 +116,15 @@ namespace eMIS.Web2
         /// </summary>
         public string FontSize { get; set; }
         /// <summary>
-        /// a colle­ction­ that allows the user to­ specify n­ode appear­ance for lea­f nodes
+        /// a collection that allows the user to specify node appearance for leaf nodes
         /// </summary>
         public TreeNodeStyle LeafNodeStyle { get; set; }
         /// <summary>
-        /// a collection­ that allows­ the user to s­pecify node a­ppearance f­or parent nod­es.
+        /// a collection that allows the user to specify node appearance for parent nodes.
         /// </summary>
         public TreeNodeStyle ParentNodeStyle { get; set; }
         /// <summary>
-        /// a­ collection th­at allows the­ user to specif­y the appearan­ce o­f the selecte­d node
+        /// a collection that allows the user to specify the appearance of the selected node
         /// </summary>
         public TreeNodeStyle SelectedNodeStyle { get; set; }
 
@@ -209,10 +209,10 @@ namespace eMIS.Web2
         private string GetTreeNodeHTML(eTreeNode node,bool display)
         {
             StringBuilder sb = new StringBuilder();
-            string _nodeId;
+            string nodeId;
             string imgUrl = "";
 
-            _nodeId = HttpUtility.HtmlAttributeEncode(this._id + "_" + node.ID);
+            nodeId = HttpUtility.HtmlAttributeEncode(this._id + "_" + node.ID);
 
             imgUrl = this._imageList.ContainsKey(node.ImageKey) ? this._imageList[node.ImageKey] : this.NodeImageUrl;
 
@@ -224,14 +224,14 @@ namespace eMIS.Web2
             }
             else
             {
-                sb.AppendFormat("<td style='width:{3};'><span id='{0}_img_' nodeId='{0}' isExpand='-1' onclick=\"_expandCollapseTreeViewNode(this)\" style='cursor:pointer;'><img src='{1}'/></span></td>", _nodeId, this.GetAbsoluteUrl(CollapseImageUrl), this.GetAbsoluteUrl(ExpandImageUrl), NodeIndent);
+                sb.AppendFormat("<td style='width:{3};'><span id='{0}_img_' nodeId='{0}' isExpand='-1' onclick=\"_expandCollapseTreeViewNode(this)\" style='cursor:pointer;'><img src='{1}'/></span></td>", nodeId, this.GetAbsoluteUrl(CollapseImageUrl), this.GetAbsoluteUrl(ExpandImageUrl), NodeIndent);
             }
             sb.AppendFormat("<td><img id='{0}_img' src='{1}'/>&nbsp;" +
                 "<span id='{0}' cid='{3}' nodekey='{4}' evt=\"{5}\" onclick=\"_clickTreeViewNode(this)\" style='cursor:pointer;white-space:nowrap;'>{2}</span></td>",
-                _nodeId, this.GetAbsoluteUrl(imgUrl), HttpUtility.HtmlEncode(node.Text),this._uniqueId,HttpUtility.HtmlAttributeEncode(node.ID),HttpUtility.HtmlAttributeEncode(node.ClientEventHandler));
+                nodeId, this.GetAbsoluteUrl(imgUrl), HttpUtility.HtmlEncode(node.Text),this._uniqueId,HttpUtility.HtmlAttributeEncode(node.ID),HttpUtility.HtmlAttributeEncode(node.ClientEventHandler));
             sb.Append("</tr>");
             //子节点
-            sb.AppendFormat("<tr><td></td><td><div id='{0}_subdiv' style='display:none;'></div></td></tr>", _nodeId);
+            sb.AppendFormat("<tr><td></td><td><div id='{0}_subdiv' style='display:none;'></div></td></tr>", nodeId);
             return sb.ToString();
         }
 

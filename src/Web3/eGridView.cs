@@ -364,8 +364,8 @@ namespace eMIS.Web3
 							if (f.Length > 0)
 							{
 								fi ++;
-								var uf = (eGridViewFileUpload2Field)field;
-								fileSb.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{4}' style='width:{3}'>{2}</span>&nbsp;&nbsp;", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(f)), uf.UploadPath, uf.HideFileName ? string.Format("附件{0}", fi) : HttpUtility.HtmlEncode(f), uf.HideFileName ? "30px" : uf.FileNameDisplayWidth, HttpUtility.HtmlAttributeEncode(f));
+								var fileField = (eGridViewFileUpload2Field)field;
+								fileSb.AppendFormat("<span class='fileupload' onclick=\"_showFile('{1}/{0}')\" title='{4}' style='width:{3}'>{2}</span>&nbsp;&nbsp;", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(f)), fileField.UploadPath, fileField.HideFileName ? string.Format("附件{0}", fi) : HttpUtility.HtmlEncode(f), fileField.HideFileName ? "30px" : fileField.FileNameDisplayWidth, HttpUtility.HtmlAttributeEncode(f));
 							}
 						}
 						sb.AppendFormat("<td>{0}</td>", fileSb.ToString());
