@@ -80,7 +80,6 @@ namespace eMIS.Web
 
         public static void ApplyStyle(HtmlGenericControl style, int index)
         {
-            const int c_default = 0;
             const int c_one = 1;
             switch (index)
             {
