@@ -84,13 +84,13 @@ namespace eMIS.Web
             StringBuilder sb = new StringBuilder();
             foreach (object obj in args)
             {
-                if (obj.GetType() == typeof(string))
+                if (obj is string)
                 {
                     sb.Append(@"'").Append(HttpUtility.JavaScriptStringEncode((string)obj)).Append(@"',");
                 }
                 else
                 {
-                    sb.Append(obj).Append(@",");
+                    sb.Append(obj ?? "null").Append(@",");
                 }
             }
             return string.Format("{0}({1})", functionName, sb.ToString().TrimEnd(','));

@@ -143,7 +143,7 @@ namespace eMIS.Web
                 if (_resourcePath.Length == 0)
                 {
 
-                    return string.Format("{0}/App_Web/emis/", _form1.Page.Request.ApplicationPath);
+                    return string.Format("{0}/App_Web/emis/", _form1.Page.Request.ApplicationPath.TrimEnd('/'));
                 }
                 return _resourcePath;
 
@@ -453,7 +453,7 @@ namespace eMIS.Web
                     HttpFileCollection files = HttpContext.Current.Request.Files;
                     for (int i = 0; i < files.Keys.Count; i++)
                     {
-                        if (files.Keys[i] == column.DataField)
+                        if (files.Keys[i] == column.ID)
                         {
                             HttpPostedFile file1 = files[i];
                             if (file1 == null || file1.ContentLength == 0)

@@ -380,7 +380,7 @@ namespace eMIS.Web2
         {
             StringBuilder sbHtml = new StringBuilder();
             sbHtml.AppendFormat("<div id='{0}_fileuploadgroup'><div id=\"{0}_fileList\"></div>", _id);
-            sbHtml.AppendFormat("<input type=\"hidden\" id='{0}' name='{0}' value='{1}' />", _id, this.DataValue);
+            sbHtml.AppendFormat("<input type=\"hidden\" id='{0}' name='{0}' value='{1}' />", _id, HttpUtility.HtmlAttributeEncode(Convert.ToString(this.DataValue)));
             string src = string.Format("{0}/handler/eFormViewFileUpload.aspx?dir={1}&ctrlid={2}&r={3}&ms={4}",
                 this._resourcesPath, this._uploadFilePath, this._id, RandomFileName ? 1 : 0, FileMaxSize);
             sbHtml.AppendFormat("<iframe id='{0}_ifrm' name='{0}_ifrm' frameborder='0' style='width:100%;height:40px;' src='{1}'></iframe>", _id, src);
@@ -402,6 +402,7 @@ namespace eMIS.Web2
         /// </summary>
         public eFormComboxField()
         {
+            _controlType = eControlTypes.Combox;
             _id = "combox1";
         }
 

@@ -183,6 +183,7 @@ namespace eMIS.Web2
              double width)
         {
             eGridViewFileUpload2Field col = new eGridViewFileUpload2Field(headerText, dataField);
+            col.Width = width;
             col.UploadPath = uploadPath;
             this._columns.Add(col);
             return col;

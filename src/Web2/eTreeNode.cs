@@ -67,12 +67,12 @@ namespace eMIS.Web2
             StringBuilder sb = new StringBuilder();
             foreach (object o in args)
             {
-                if (o.GetType() == typeof(string))
+                if (o is string)
                 {
                     sb.Append("'").Append(System.Web.HttpUtility.JavaScriptStringEncode((string)o)).Append("',");
                 }
                 else
-                    sb.Append(o).Append(",");
+                    sb.Append(o ?? "null").Append(",");
             }
             this._eventHandler = string.Format("{0}({1})", functionName, sb.ToString().TrimEnd(new char[]{','}));
         }

@@ -253,7 +253,7 @@ namespace eMIS.Web3
 		/// </summary>
 		public eGridViewFileUpload2Field AddFileUpload2Column(string headerText, string dataField, string uploadPath, double width)
 		{
-			eGridViewFileUpload2Field c = new eGridViewFileUpload2Field(headerText, dataField) { UploadPath = uploadPath};
+			eGridViewFileUpload2Field c = new eGridViewFileUpload2Field(headerText, dataField) { Width = width, UploadPath = uploadPath};
 			this._columns.Add(c);
 			return c;
 		}

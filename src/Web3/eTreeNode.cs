@@ -151,13 +151,13 @@ namespace eMIS.Web3
             StringBuilder funcArgs = new StringBuilder();
             foreach (Object item in args)
             {
-                if (item.GetType() == typeof(String))
+                if (item is String)
                 {
                     funcArgs.Append("'").Append(System.Web.HttpUtility.JavaScriptStringEncode((String)item)).Append("',");
                 }
                 else
                 {
-                    funcArgs.Append(item).Append(",");
+                    funcArgs.Append(item ?? "null").Append(",");
                 }
             }
             _eventHandler = string.Format("{0}({1})", functionName, funcArgs.ToString().TrimEnd(new char[] { ',' }));

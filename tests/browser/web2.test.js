@@ -97,13 +97,14 @@ for (const merge of [false, true]) {
 }
 
 test('eFormView shows a key and values with quotes and markup as they are and saves them back', async () => {
-    sql(`update emis_demo set id='d''06', name='O''Neil <b>Team</b>', memo='a"b', remark='<i>note</i>', category='R&D <Team>' where id='d06'`);
+    sql(`update emis_demo set id='d''06', name='O''Neil <b>Team</b>', memo='a"b', remark='<i>note</i>', category='R&D <Team>', attachments='a''b.txt' where id='d06'`);
     sql(`insert into emis_status values ('R&D <Team>', '3')`);
     const page = await signedIn(b, `/Web2.aspx?_emis_keyvalue=${encodeURIComponent("d'06")}`);
     assert.strictEqual(await page.inputValue('#name'), "O'Neil <b>Team</b>");
     assert.strictEqual(await page.inputValue('#memo'), 'a"b');
     assert.strictEqual(await page.inputValue('#remark'), '<i>note</i>');
     assert.strictEqual(await page.inputValue('#category'), 'R&D <Team>');
+    assert.strictEqual(await page.inputValue('#attachments'), "a'b.txt");
     assert.deepStrictEqual(await page.$$eval('#status option', o => o.map(x => x.value + '=' + x.text)), ['1=在职', '2=离职', '3=R&D <Team>']);
     await page.fill('#category', '');
     await page.click('#category');
@@ -117,6 +118,6 @@ test('eFormView shows a key and values with quotes and markup as they are and sa
     await Promise.all([page.waitForNavigation(), page.click('#save')]);
     await page.waitForSelector('#name');
     assert.strictEqual(await page.inputValue('#name'), "O'Neil & Team");
-    assert.strictEqual(sql(`select concat_ws('|', name, remark, memo, category) from emis_demo where id='d''06'`), `O'Neil & Team|it's saved|a"b|R&D`);
+    assert.strictEqual(sql(`select concat_ws('|', name, remark, memo, category, attachments) from emis_demo where id='d''06'`), `O'Neil & Team|it's saved|a"b|R&D|a'b.txt`);
     await page.close();
 });
